@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class Creditos : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if(Input.GetKeyDown(KeyCode.Escape)){
+			Application.LoadLevel(0);
+		}
+	}
+}
