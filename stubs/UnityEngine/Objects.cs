@@ -21,6 +21,7 @@ namespace UnityEngine {
 			var clone = new GameObject(original.name);
 			clone.transform.position = original.transform.position;
 			clone.transform.localScale = original.transform.localScale;
+			clone.transform.localRotation = original.transform.localRotation;
 			foreach (Component c in original.components.Skip(1)) clone.components.Add(c.CopyTo(clone));
 			foreach (Transform child in original.transform.children) Clone(child.gameObject).transform.parent = clone.transform;
 			return clone;
