@@ -263,10 +263,10 @@ public class Controlador : MonoBehaviour {
 
 
 	private static void SaveProgress () {
-		PlayerPrefs.SetInt("Player Score", (int) mejor_puntaje);
+		PlayerPrefs.SetInt("Player Score", mejor_puntaje);
 	}
 
 	private static void LoadProgress () {
-		mejor_puntaje = (int) PlayerPrefs.GetInt("Player Score");
+		mejor_puntaje = PlayerPrefs.GetInt("Player Score");
 	}
 }
