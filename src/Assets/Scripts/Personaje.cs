@@ -77,8 +77,7 @@ public class Personaje : MonoBehaviour {
 				// Bajando
 				anim.SetBool("Cayendo", true);
 
-				Quaternion rota = transform.localRotation;
-				if(rota.z > -90.0f){
+				if(transform.localRotation.z > -90.0f){
 					transform.Rotate(Vector3.forward, -0.5f);
 				}
 			}

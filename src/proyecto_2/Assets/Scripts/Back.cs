@@ -23,8 +23,7 @@ using UnityEngine;
 			}else{
 				transform.Translate(Vector3.right * -1 * Time.deltaTime * factor_prof);
 				
-				Vector3 posicion_actual = transform.position;
-				if(posicion_actual.x < 0){
+				if(transform.position.x < 0){
 					if(Vector3.Distance(transform.position,new Vector3(0,transform.position.y, transform.position.z)) > GetComponent<BoxCollider>().size.x * transform.localScale.x){
 						Volver();
 					}

@@ -184,8 +184,7 @@ public class Controlador : MonoBehaviour {
 			}else{
 				// Si no es bloque, crear coleccionable random
 				if(! coleccionable){ // Primero, ver si ya hay uno instanciado
-					float otro = i * ( Cubo.GetComponent<BoxCollider>().size.y * Cubo.transform.localScale.y);
-					coleccionable = Instantiate(Coleccionable, new Vector3(posicion_nivel.x, posicion_nivel.y - otro*1.25f ), Quaternion.identity) as GameObject;
+					coleccionable = Instantiate(Coleccionable, new Vector3(posicion_nivel.x, posicion_nivel.y - i * ( Cubo.GetComponent<BoxCollider>().size.y * Cubo.transform.localScale.y)*1.25f ), Quaternion.identity) as GameObject;
 				}
 			}
 
