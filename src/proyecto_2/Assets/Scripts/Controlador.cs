@@ -146,41 +146,41 @@ public class Controlador : MonoBehaviour {
 		// Seleccionar crear desde Punto_1 o Punto_2
 		Vector3 posicion_nivel = (hacia_derecha == false)?punto_creacion_2.position : punto_creacion_1.position;
 
-		// Flecha que guarda la creacion del OBJECT
-		GameObject flecha = null;
+		// Bloque y coleccionable creados
+		GameObject bloque = null;
 		GameObject coleccionable  = null;
 
-		Sprite rand = new Sprite();
+		Sprite textura = new Sprite();
 
 		// Seleccionar tipo de instances a partir del arreglo [char] del nivel
 		for (int i = 0 ; i < tamaño_sector ; i++){
 
 			// Si es un bloque
 			if (sector_aleatorio[i] != '0'){
-				flecha = Instantiate(Cubo, new Vector3(posicion_nivel.x, posicion_nivel.y -  (i *  ( Cubo.GetComponent<BoxCollider>().size.y * Cubo.transform.localScale.y))) , Quaternion.identity) as GameObject;
+				bloque = Instantiate(Cubo, new Vector3(posicion_nivel.x, posicion_nivel.y -  (i *  ( Cubo.GetComponent<BoxCollider>().size.y * Cubo.transform.localScale.y))) , Quaternion.identity) as GameObject;
 
-				int num = Random.Range(0,3);
+				int num_textura = Random.Range(0,3);
 				// Seleccionar el tipo de textura
 				if(sector_aleatorio[i] == 'A')
-					rand = ((num==0)?spriteA_0:((num==1)?spriteA_1:spriteA_2));
+					textura = ((num_textura==0)?spriteA_0:((num_textura==1)?spriteA_1:spriteA_2));
 				if(sector_aleatorio[i] == 'B')
-					rand = ((num==0)?spriteB_0:((num==1)?spriteB_1:spriteB_2));
+					textura = ((num_textura==0)?spriteB_0:((num_textura==1)?spriteB_1:spriteB_2));
 
 
 				if(i-1 > 0 && i+1 < tamaño_sector ){
 					if(sector_aleatorio[i] == 'B' && sector_aleatorio[i+1] == '0' && sector_aleatorio[i-1] == '0'){
 
-						flecha.GetComponent<Mov_bloque>().especial = true;
-						flecha.GetComponent<Mov_bloque>().tipo_especial = 1;
+						bloque.GetComponent<Mov_bloque>().especial = true;
+						bloque.GetComponent<Mov_bloque>().tipo_especial = 1;
 					}
 				}
 
 				if(normal == false){
-					flecha.GetComponent<Mov_bloque>().especial = true;
-					flecha.GetComponent<Mov_bloque>().tipo_especial = 2;
+					bloque.GetComponent<Mov_bloque>().especial = true;
+					bloque.GetComponent<Mov_bloque>().tipo_especial = 2;
 				}
 
-				flecha.GetComponent<SpriteRenderer>().sprite = rand;
+				bloque.GetComponent<SpriteRenderer>().sprite = textura;
 			}else{
 				// Si no es bloque, crear coleccionable random
 				if(! coleccionable){ // Primero, ver si ya hay uno instanciado
